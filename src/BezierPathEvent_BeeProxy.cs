@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-public abstract class BezierPathEvent_BeeProxy : BezierPathEvent {
+public class BezierPathEvent_BeeProxy : BezierPathEvent {
 	public AnimationClip	Clip;
 	public GameObject			Flower;
 	public float				Delay;

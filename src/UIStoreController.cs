@@ -86,6 +86,7 @@ public class UIStoreController : MonoBehaviour
 
 	public void OnBtnRestoreComletedTransations()
 	{
+		IAP.RestorePurchases();
 	}
 
 	public void UpdateStoreUI()
@@ -127,21 +128,26 @@ public class UIStoreController : MonoBehaviour
 
 	void OnBtnBuyClovers25()
 	{
+		IAP.Buy(IAP.EIAPItem.EIAPI_25Clovers);
 	}
 
 	void OnBtnBuyClovers75()
 	{
+		IAP.Buy(IAP.EIAPItem.EIAPI_75Clovers);
 	}
 
 	void OnBtnBuyClovers250()
 	{
+		IAP.Buy(IAP.EIAPItem.EIAPI_250Clovers);
 	}
 
 	void OnBtnRemoveAds()
 	{
+		IAP.Buy(IAP.EIAPItem.EIAPI_RemoveAds);
 	}
 
     void OnBtnUnlockAllLevels()
     {
+        IAP.Buy(IAP.EIAPItem.EIAPI_UnlockAllLevels);
     }
 }

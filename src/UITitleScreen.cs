@@ -15,6 +15,7 @@ public class UITitleScreen : UIMenu_Base
 	protected override void OnEnable()
 	{
 		base.OnEnable();
+		StartCoroutine(ShowIntersitial());
 	}
 
 	/// <summary>

@@ -1,0 +1,49 @@
+/// <summary>
+/// Moves a value linearly to a destination over a given time, stepped by Update.
+/// </summary>
+public class FadeController
+{
+	private float startValue;
+	private float destinationValue;
+	private float duration;
+	private float elapsed;
+
+	public float CurrentValue { get; private set; }
+
+	public FadeController(float InitialValue) {
+		CurrentValue = startValue = destinationValue = InitialValue;
+	}
+
+	/// <summary>
+	/// Starts a fade from the current value. With bRestart false, a fade already heading to Value
+	/// carries on unchanged. Seconds of 0 or less jump to Value at once.
+	/// </summary>
+	public void SetDestinationValue(float Value, float Seconds, bool bRestart) {
+		if (!bRestart && Value == destinationValue) {
+			return;
+		}
+		startValue = CurrentValue;
+		destinationValue = Value;
+		duration = Seconds;
+		elapsed = 0f;
+		if (Seconds <= 0f) {
+			CurrentValue = Value;
+		}
+	}
+
+	/// <summary>
+	/// Returns true while still fading, false once the value is at the destination.
+	/// </summary>
+	public bool Update(float DeltaTime) {
+		if (CurrentValue == destinationValue) {
+			return false;
+		}
+		elapsed += DeltaTime;
+		if (elapsed >= duration) {
+			CurrentValue = destinationValue;
+		} else {
+			CurrentValue = startValue + (destinationValue - startValue) * (elapsed / duration);
+		}
+		return CurrentValue != destinationValue;
+	}
+}

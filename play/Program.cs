@@ -41,7 +41,7 @@ static class Program
 		}
 	}
 
-	static void Run(string line) {
+	internal static void Run(string line) {
 		string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		switch (w[0]) {
 		case "wait":

@@ -3,15 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Turns Bone from its rest rotation toward TargetTransform, weighted by the effect (0..1).
 /// </summary>
-public class HeadLookController : MonoBehaviour
+public class HeadLookController : BoneEffectController
 {
-	public Transform Bone;
-	public Transform TargetTransform;
-
-	float Effect;
-	float EffectTarget;
-	float EffectSpeed;
-
 	Quaternion RestLocalRotation;
 	Quaternion LookRotation = Quaternion.identity;
 
@@ -19,27 +12,6 @@ public class HeadLookController : MonoBehaviour
 	{
 		if (Bone != null)
 			RestLocalRotation = Bone.localRotation;
-	}
-
-	/// <summary>
-	/// The effect moves toward target by speed per second; speed 0 or less sets it at once.
-	/// </summary>
-	public void SetEffect(float target, float speed)
-	{
-		EffectTarget = target;
-		EffectSpeed = speed;
-		if (speed <= 0)
-			Effect = target;
-	}
-
-	public float GetEffect()
-	{
-		return Effect;
-	}
-
-	void Update()
-	{
-		Effect = Mathf.MoveTowards(Effect, EffectTarget, EffectSpeed * Time.deltaTime);
 	}
 
 	void LateUpdate()

@@ -4,15 +4,9 @@ using UnityEngine;
 /// Moves Bone (the tongue tip) from its rest position toward Translation, weighted by the effect
 /// (0..1). Translation follows TargetTransform while one is set.
 /// </summary>
-public class SingleBoneController : MonoBehaviour
+public class SingleBoneController : BoneEffectController
 {
-	public Transform Bone;
-	public Transform TargetTransform;
 	public Vector3 Translation;		// world position the bone reaches at effect 1
-
-	float Effect;
-	float EffectTarget;
-	float EffectSpeed;
 
 	Vector3 RestLocalPosition;
 
@@ -22,25 +16,9 @@ public class SingleBoneController : MonoBehaviour
 			RestLocalPosition = Bone.localPosition;
 	}
 
-	/// <summary>
-	/// The effect moves toward target by speed per second; speed 0 or less sets it at once.
-	/// </summary>
-	public void SetEffect(float target, float speed)
+	protected override void Update()
 	{
-		EffectTarget = target;
-		EffectSpeed = speed;
-		if (speed <= 0)
-			Effect = target;
-	}
-
-	public float GetEffect()
-	{
-		return Effect;
-	}
-
-	void Update()
-	{
-		Effect = Mathf.MoveTowards(Effect, EffectTarget, EffectSpeed * Time.deltaTime);
+		base.Update();
 		if (TargetTransform != null)
 			Translation = TargetTransform.position;
 	}

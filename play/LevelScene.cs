@@ -499,10 +499,10 @@ static class LevelScene
 
 		UITutorialSequence seq = B.Add<UITutorialSequence>("TutorialSequence", ui);
 		seq.AutoStart = false;
-		seq.TutorialList = new GameObject[] {
-			TutorialPanel("TutorialPanel1", seq.gameObject, 1, "Here comes a bug! Swat it before it reaches a leaf."),
-			TutorialPanel("TutorialPanel2", seq.gameObject, 2, "Well done! Every bug you kill scores points."),
-		};
+		seq.TutorialList = new GameObject[] { TutorialPanel("TutorialPanel1", seq.gameObject, 1, "Here comes a bug! Swat it before it reaches a leaf.") };
+		UITutorialSequence hit = B.Add<UITutorialSequence>("TutorialHitSequence", ui);
+		hit.AutoStart = false;
+		hit.TutorialList = new GameObject[] { TutorialPanel("TutorialPanel2", hit.gameObject, 2, "Well done! Every bug you kill scores points.") };
 
 		GameObject events = B.Obj("TutorialBugEvents", ui);
 		UITutorialBugEventHandler onSpawn = events.AddComponent<UITutorialBugEventHandler>();
@@ -511,7 +511,7 @@ static class LevelScene
 		onSpawn.MessageOnSpawn = "ShowNextTutorial";
 		UITutorialBugEventHandler onDamage = events.AddComponent<UITutorialBugEventHandler>();
 		onDamage.Bug = bug;
-		onDamage.Receiver = seq.gameObject;
+		onDamage.Receiver = hit.gameObject;
 		onDamage.MessageOnDamage = "ShowNextTutorial";
 	}
 

@@ -142,6 +142,7 @@ static class Scenes
 		lb.Grid = B.Add<AtlaserGrid>("Grid", lb.Panel.gameObject);
 		lb.EntryPrefabItem = RowPrefab("LeaderboardEntry").GetComponent<UILeaderboardEntry>();
 		lb.FailedToLoadPrefabItem = RowPrefab("LeaderboardFailed");
+		lb.FailedToLoadPrefabItem.GetComponent<UILeaderboardEntry>().bClampPlayerName = false;	// the error text is not a name
 		GameObject loadingRow = B.Obj("LeaderboardLoading");
 		loadingRow.AddComponent<AtlaserDragPanelContents>();
 		B.Label("LoadingLabel", loadingRow, "Loading...");

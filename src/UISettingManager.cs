@@ -86,5 +86,6 @@ public class UISettingManager : MonoBehaviour
     {        
         // Returns every stored setting to its factory default.
         GameSettings.ResetToFactorySettings();
+        UpdateUI();
     }
 }

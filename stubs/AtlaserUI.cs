@@ -8,7 +8,7 @@ public class AtlaserUILabel : MonoBehaviour {
 	public string rawText = "";
 	public bool bDirty;
 
-	private string mText = "";
+	[SerializeField] private string mText = "";
 	private bool bHidden;
 
 	public string text {

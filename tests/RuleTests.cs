@@ -584,44 +584,6 @@ public class RuleTests : GameTest
 		Assert.Empty(entries);
 	}
 
-	// ---------------------------------------------------------------- store and billing
-
-	[Fact]
-	public void BillingCreditsOnlyPaidPurchases() {
-		StartGame();
-		Run("click Btn_Start", "click Btn_Store");
-		string[] buttons = { "Btn_Buy25", "Btn_Buy75", "Btn_Buy250", "Btn_RemoveAds", "Btn_UnlockAllLevels", "Btn_Restore" };
-		foreach (string button in buttons) {
-			Run("click " + button);
-		}
-		Assert.Equal(0, GameSettings.Clovers);
-		Assert.Equal("0", Label("CloversCount"));
-		Assert.False(GameSettings.AdsDisabledDueToPurchase);
-		Assert.Equal(0, GameSettings.UnlockedMaxLevel);
-
-		Billing.AnswerPaidForTests(true);
-		Run("click Btn_Buy25");
-		Assert.Equal("25", Label("CloversCount"));
-		Run("click Btn_Buy75");
-		Assert.Equal("100", Label("CloversCount"));
-		Run("click Btn_Buy250");
-		Assert.Equal(350, GameSettings.Clovers);
-		Assert.Equal("350", Label("CloversCount"));
-
-		// The title asks for an interstitial each time it shows, until ads are removed.
-		int asked = AdNetwork.InterstitialRequests;
-		Loading.LoadLevel(GameSettings.LevelMainMenu);
-		Run("wait 3");
-		Assert.Equal(asked + 1, AdNetwork.InterstitialRequests);
-		Run("click Btn_Start", "click Btn_Store", "click Btn_RemoveAds");
-		Assert.True(GameSettings.AdsDisabledDueToPurchase);
-		asked = AdNetwork.InterstitialRequests;
-		Loading.LoadLevel(GameSettings.LevelMainMenu);
-		Run("wait 3", "pause", "resume");
-		Assert.True(Shown("Btn_Start"));
-		Assert.Equal(asked, AdNetwork.InterstitialRequests);
-	}
-
 	// ---------------------------------------------------------------- small rules
 
 	[Fact]

@@ -56,8 +56,6 @@ public class USSequencer : MonoBehaviour {
 	private bool bPlaying;
 
 	public float RunningTime { get { return runningTime; } }
-	public bool IsPlaying { get { return bPlaying; } }
-
 	// Starts from 0 the first time, else resumes where it stopped or paused.
 	public void Play() {
 		FindEvents();

@@ -259,19 +259,18 @@ namespace UnityEngine
 		}
 
 		// Switches at once (no blending).
-		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) {
-			Enter(stateName, normalizedTime);
+		public void CrossFade(string stateName, float transitionDuration) {
+			Enter(stateName);
 		}
 
-		void Enter(string stateName, float normalizedTime = 0f) {
+		void Enter(string stateName) {
 			RuntimeAnimatorController.State s = runtimeAnimatorController != null ? runtimeAnimatorController.Find(stateName) : null;
 			if (s == null) {
 				Engine.Report("Animator on '" + name + "': state '" + stateName + "' could not be found");
 				return;
 			}
 			current = s;
-			float len = s.clip != null ? s.clip.length : 0f;
-			time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * len;
+			time = 0f;
 		}
 
 		internal override void EngineEnable() {

@@ -84,13 +84,12 @@ namespace UnityEngine
 	{
 		public static int width { get { return 1280; } }
 		public static int height { get { return 720; } }
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static int sleepTimeout { get; set; }
 	}
 
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Input
@@ -163,11 +162,9 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-
 		// Every enabled sphere collider on an active object, on a layer in the mask, that the
 		// sphere swept along the ray (up to maxDistance) touches; nearest first.
-		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
+		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float distance, int layerMask) {
 			List<RaycastHit> hits = new List<RaycastHit>();
 			Vector3 o = ray.origin, d = ray.direction;
 			foreach (Component c in Engine.ActiveComponents()) {

@@ -184,27 +184,6 @@ namespace UnityEngine
 			return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
 		}
 
-		public Vector3 eulerAngles {
-			get {
-				Quaternion q = this;
-				float m12 = 2f * (q.y * q.z - q.x * q.w), m02 = 2f * (q.x * q.z + q.y * q.w);
-				float m22 = 1f - 2f * (q.x * q.x + q.y * q.y), m10 = 2f * (q.x * q.y + q.z * q.w);
-				float m11 = 1f - 2f * (q.x * q.x + q.z * q.z), m20 = 2f * (q.x * q.z - q.y * q.w);
-				float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
-				float ex = MathF.Asin(Mathf.Clamp(-m12, -1f, 1f)), ey, ez;
-				if (MathF.Abs(m12) < 0.9999f) {
-					ey = MathF.Atan2(m02, m22);
-					ez = MathF.Atan2(m10, m11);
-				} else {
-					ey = MathF.Atan2(-m20, m00);
-					ez = 0f;
-				}
-				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-			}
-			set { this = Euler(value); }
-		}
-
-		static float Wrap(float a) { a %= 360f; return a < 0f ? a + 360f : a; }
 
 		public override bool Equals(object o) { return o is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w); }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
@@ -302,9 +281,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = MathF.PI;
-		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = MathF.PI / 180f;
-		public const float Rad2Deg = 180f / MathF.PI;
 
 		public static float Sin(float f) { return MathF.Sin(f); }
 		public static float Abs(float f) { return Math.Abs(f); }

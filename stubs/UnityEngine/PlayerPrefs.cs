@@ -33,8 +33,6 @@ namespace UnityEngine
 							string key = Unescape(p[1]), v = Unescape(p[2]);
 							if (p[0] == "i" && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) {
 								values[key] = i;
-							} else if (p[0] == "f" && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) {
-								values[key] = f;
 							} else if (p[0] == "s") {
 								values[key] = v;
 							}
@@ -63,8 +61,8 @@ namespace UnityEngine
 		public static void Save() {
 			StringBuilder b = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in Values) {
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+				string type = kv.Value is int ? "i" : "s";
+				string v = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
 				b.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
 			}
 			string dir = Path.GetDirectoryName(Path.GetFullPath(path));
@@ -80,15 +78,11 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
 		// A key holding another type reads as the default, as in Unity.
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		public static void DeleteAll() {
 			Values.Clear();

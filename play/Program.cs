@@ -1,4 +1,4 @@
-// The start program: does the engine's part for this game (GAPS.md section 5). It registers the
+// The start program: runs the game in a console, doing the engine's part. It registers the
 // scenes, loads the first one and reads typed commands, one a line, running frames of 1/30 s.
 using System;
 using System.Globalization;

@@ -113,22 +113,14 @@ public class PlaylistController : MonoBehaviour {
 		return null;
 	}
 
-	void Awake() {
-		Register();
-	}
-
 	void OnEnable() {
-		Register();
+		if (!Instances.Contains(this)) {
+			Instances.Add(this);
+		}
 	}
 
 	void OnDestroy() {
 		Instances.Remove(this);
-	}
-
-	private void Register() {
-		if (!Instances.Contains(this)) {
-			Instances.Add(this);
-		}
 	}
 
 	void Update() {

@@ -21,18 +21,14 @@ namespace uSequencer {
 	// Where the event shows in the tool's menu (kept for the callers' attributes only).
 	[AttributeUsage(AttributeTargets.Class)]
 	public class USequencerEventAttribute : Attribute {
-		public string EventPath;
 		public USequencerEventAttribute(string eventPath) {
-			EventPath = eventPath;
 		}
 	}
 
 	// The event's name in the tool (kept for the callers' attributes only).
 	[AttributeUsage(AttributeTargets.Class)]
 	public class USequencerFriendlyNameAttribute : Attribute {
-		public string FriendlyName;
 		public USequencerFriendlyNameAttribute(string friendlyName) {
-			FriendlyName = friendlyName;
 		}
 	}
 

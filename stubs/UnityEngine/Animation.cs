@@ -6,17 +6,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum QueueMode { PlayNow = 2 }
 
 	public sealed class AnimationEvent
 	{
 		public float time;
 		public string functionName;
 		public int intParameter;
-		public float floatParameter;
-		public string stringParameter;
 		public Object objectReferenceParameter;
 	}
 
@@ -27,11 +25,6 @@ namespace UnityEngine
 		public float length;
 		public WrapMode wrapMode;
 
-		public AnimationEvent[] events {
-			get { return evts.ToArray(); }
-			set { evts.Clear(); foreach (AnimationEvent e in value ?? new AnimationEvent[0]) AddEvent(e); }
-		}
-
 		public void AddEvent(AnimationEvent evt) {
 			int i = evts.Count;
 			while (i > 0 && evts[i - 1].time > evt.time) {
@@ -39,6 +32,9 @@ namespace UnityEngine
 			}
 			evts.Insert(i, evt);
 		}
+
+		// Clips here carry events only, no curves: the object's pose stays as it is.
+		public void SampleAnimation(GameObject go, float time) { }
 
 		// Events in [from, to), plus those at exactly `to` when includeEnd.
 		internal void Collect(float from, float to, bool includeEnd, List<AnimationEvent> into) {
@@ -96,7 +92,6 @@ namespace UnityEngine
 		[SerializeField] List<AnimationClip> clips = new List<AnimationClip>();
 		[SerializeField] List<string> clipNames = new List<string>();
 		List<AnimationState> states;
-		readonly List<AnimationState> queued = new List<AnimationState>();
 		bool autoPlayed;
 
 		List<AnimationState> States {
@@ -126,10 +121,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying { get { return States.Exists(s => s.enabled); } }
-
-		public bool Play() { return clip != null && Play(clip.name); }
-
 		// Stops the other states of its layer; a state already playing is not rewound.
 		public bool Play(string animation) {
 			AnimationState s = this[animation];
@@ -141,7 +132,6 @@ namespace UnityEngine
 					Stop(o);
 				}
 			}
-			queued.Clear();
 			if (!s.enabled) {
 				s.time = 0f;
 			}
@@ -150,23 +140,15 @@ namespace UnityEngine
 			return true;
 		}
 
-		public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers) {
+		// Leaf passes PlayNow: the state starts from its beginning at once, beside the others.
+		public AnimationState PlayQueued(string animation, QueueMode queue) {
 			AnimationState s = this[animation];
-			if (s == null) {
-				return null;
-			}
-			if (queue == QueueMode.PlayNow || !isPlaying) {
-				Start(s);
-			} else {
-				queued.Add(s);
+			if (s != null) {
+				s.time = 0f;
+				s.enabled = true;
+				s.weight = 1f;
 			}
 			return s;
-		}
-
-		static void Start(AnimationState s) {
-			s.time = 0f;
-			s.enabled = true;
-			s.weight = 1f;
 		}
 
 		static void Stop(AnimationState s) {
@@ -207,10 +189,6 @@ namespace UnityEngine
 				} else if (ended) {
 					Stop(s);
 				}
-			}
-			if (queued.Count > 0 && !isPlaying) {
-				Start(queued[0]);
-				queued.RemoveAt(0);
 			}
 			foreach (AnimationEvent e in fired) {
 				if (!live) {

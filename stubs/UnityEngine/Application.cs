@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1f;
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float time { get { return (float)now; } }
 		public static float timeSinceLevelLoad { get { return (float)levelNow; } }
 		public static int frameCount { get; private set; }
 
@@ -38,12 +37,11 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static int loadedLevel { get; internal set; }
-		public static string loadedLevelName { get; internal set; }
 
 		static int Index(string name) {
 			int i = Engine.SceneIndex(name);
 			if (i < 0) {
-				Engine.Report("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+				Engine.Report("No scene named '" + name + "' is registered");
 			}
 			return i;
 		}
@@ -52,7 +50,7 @@ namespace UnityEngine
 			if (index >= 0 && index < Engine.SceneCount) {
 				return true;
 			}
-			Engine.Report("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
+			Engine.Report("No scene is registered at index " + index);
 			return false;
 		}
 
@@ -60,13 +58,6 @@ namespace UnityEngine
 		public static void LoadLevel(int index) {
 			if (Valid(index)) {
 				Engine.RequestLoad(index);
-			}
-		}
-
-		public static void LoadLevel(string name) {
-			int i = Index(name);
-			if (i >= 0) {
-				Engine.RequestLoad(i);
 			}
 		}
 
@@ -162,14 +153,14 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// Every enabled sphere collider on an active object, on a layer in the mask, that the
+		// Every sphere collider on an active object, on a layer in the mask, that the
 		// sphere swept along the ray (up to maxDistance) touches; nearest first.
 		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float distance, int layerMask) {
 			List<RaycastHit> hits = new List<RaycastHit>();
 			Vector3 o = ray.origin, d = ray.direction;
 			foreach (Component c in Engine.ActiveComponents()) {
 				SphereCollider sc = c as SphereCollider;
-				if (sc == null || !sc.enabledFlag || ((1 << sc.gameObject.layer) & layerMask) == 0) {
+				if (sc == null || ((1 << sc.gameObject.layer) & layerMask) == 0) {
 					continue;
 				}
 				Transform t = sc.transform;

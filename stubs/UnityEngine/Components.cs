@@ -14,16 +14,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go != null ? go.transform : null; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
-		public bool CompareTag(string tag) { return go.tag == tag; }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) where T : Component { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 
 		// Unity 4 shortcuts.
 		public Animation animation { get { return go.animation; } }
@@ -52,7 +48,7 @@ namespace UnityEngine
 				throw new NullReferenceException("routine is null");
 			}
 			if (destroyed || go == null || go.isAsset || !go.activeInHierarchy) {
-				Engine.Report("Coroutine couldn't be started because the game object '" + name + "' is inactive");
+				Engine.Report("StartCoroutine on '" + name + "' ignored: its object is not active");
 				return null;
 			}
 			Coroutine co = new Coroutine(this, routine);
@@ -126,38 +122,32 @@ namespace UnityEngine
 		public bool allowSceneActivation { get; set; } = true;
 	}
 
-	public enum Space { World = 0, Self = 1 }
-
 	public class Renderer : Component
 	{
 		[SerializeField] Material m_Material;
 		bool visible;
 
-		public bool enabled { get { return enabledFlag; } set { Engine.SetEnabled(this, value); } }
 		public Material material { get { return m_Material; } set { m_Material = value; } }
 
-		// No camera culling: an enabled renderer on an active object counts as visible.
+		// No camera culling: a renderer on an active object counts as visible.
 		internal override void EngineEnable() {
 			if (!visible) {
 				visible = true;
-				Engine.Send(go, "OnBecameVisible", null, false, false);
+				Engine.Send(go, "OnBecameVisible", false);
 			}
 		}
 
 		internal override void EngineDisable() {
 			if (visible) {
 				visible = false;
-				Engine.Send(go, "OnBecameInvisible", null, false, false);
+				Engine.Send(go, "OnBecameInvisible", false);
 			}
 		}
 	}
 
 	public class Material : Object { }
 
-	public class Collider : Component
-	{
-		public bool enabled { get { return enabledFlag; } set { Engine.SetEnabled(this, value); } }
-	}
+	public class Collider : Component { }
 
 	public class SphereCollider : Collider
 	{
@@ -177,20 +167,14 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return playing; } }
 
-		public void Play(bool withChildren = true) {
-			foreach (ParticleSystem ps in Systems(withChildren)) {
-				ps.playing = true;
-			}
-		}
+		// This system and those below it (the game always passes withChildren true).
+		public void Play(bool withChildren) { SetPlaying(true); }
+		public void Stop(bool withChildren) { SetPlaying(false); }
 
-		public void Stop(bool withChildren = true) {
-			foreach (ParticleSystem ps in Systems(withChildren)) {
-				ps.playing = false;
+		void SetPlaying(bool value) {
+			foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true)) {
+				ps.playing = value;
 			}
-		}
-
-		ParticleSystem[] Systems(bool withChildren) {
-			return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
 		}
 
 		internal override void EngineDisable() { playing = false; }

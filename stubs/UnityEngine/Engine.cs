@@ -56,7 +56,6 @@ namespace UnityEngine
 			GUI.Reset();
 			Input.acceleration = new Vector3(0f, 0f, -1f);
 			Application.loadedLevel = 0;
-			Application.loadedLevelName = null;
 			QuitRequested = false;
 			LoadedSceneName = null;
 			Errors.Clear();
@@ -238,7 +237,7 @@ namespace UnityEngine
 				return;
 			}
 			if (o is Transform) {
-				Report("Can't destroy Transform component of '" + o.name + "'");
+				Report("Destroy ignored the Transform of '" + o.name + "': destroy its GameObject instead");
 				return;
 			}
 			if (o is GameObject || o is Component) {
@@ -455,13 +454,13 @@ namespace UnityEngine
 
 		// SendMessage: every MonoBehaviour on the object (private methods too); missing ones are
 		// ignored. Inactive objects get no messages unless requireActive is false.
-		internal static void Send(GameObject go, string name, object value, bool hasValue, bool requireActive = true) {
+		internal static void Send(GameObject go, string name, bool requireActive = true) {
 			if (go.destroyed || go.isAsset || (requireActive && !go.activeInHierarchy)) {
 				return;
 			}
 			foreach (Component c in go.components.ToArray()) {
 				if (c is MonoBehaviour && !c.destroyed) {
-					Invoke(Pick(c.GetType(), name, value, hasValue), c, value);
+					Invoke(Pick(c.GetType(), name, null, false), c, null);
 				}
 			}
 		}
@@ -477,11 +476,8 @@ namespace UnityEngine
 					object arg = null;
 					if (ps.Length == 1) {
 						Type t = ps[0].ParameterType;
-						if (t == typeof(AnimationEvent)) arg = e;
-						else if (t == typeof(int)) arg = e.intParameter;
+						if (t == typeof(int)) arg = e.intParameter;
 						else if (t.IsEnum) arg = Enum.ToObject(t, e.intParameter);
-						else if (t == typeof(float)) arg = e.floatParameter;
-						else if (t == typeof(string)) arg = e.stringParameter;
 						else if (t.IsInstanceOfType(e.objectReferenceParameter)) arg = e.objectReferenceParameter;
 					}
 					Invoke(m, c, arg);
@@ -532,7 +528,7 @@ namespace UnityEngine
 				}
 			}
 			Application.loadedLevel = index;
-			Application.loadedLevelName = LoadedSceneName = scenes[index].Key;
+			LoadedSceneName = scenes[index].Key;
 			Time.levelNow = 0.0;
 			BeginDefer();
 			try {

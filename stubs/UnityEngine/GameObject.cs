@@ -16,8 +16,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) {
 			this.name = name;
 			Engine.objects.Add(this);
@@ -97,8 +95,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
-		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true); }
+		public void SendMessage(string methodName) { Engine.Send(this, methodName); }
 
 		// Unity 4 shortcuts.
 		public Animation animation { get { return GetComponent<Animation>(); } }

@@ -90,7 +90,7 @@ namespace UnityEngine
 
 		public static Object Clone(Object original) {
 			if (ReferenceEquals(original, null)) {
-				throw new ArgumentException("The Object you want to instantiate is null.");
+				throw new ArgumentException("Instantiate needs an object to copy, not null");
 			}
 			Component comp = original as Component;
 			GameObject src = original as GameObject ?? (comp != null ? comp.gameObject : null);

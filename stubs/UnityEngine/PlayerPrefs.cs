@@ -15,10 +15,7 @@ namespace UnityEngine
 		static string path = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") is string env && env.Length > 0 ? env : "player.prefs";
 		static Dictionary<string, object> values;
 
-		public static string FilePath {
-			get { return path; }
-			set { path = value; values = null; }
-		}
+		public static string FilePath { set { path = value; values = null; } }
 
 		static Dictionary<string, object> Values {
 			get {

@@ -25,12 +25,12 @@ namespace UnityEngine
 
 		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
 
-		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
+		public Transform parent { get { return parentT; } set { SetParent(value); } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
 		// Keeps the world position, rotation and scale, as Unity's parent setter does.
-		void SetParent(Transform newParent, bool worldPositionStays) {
+		void SetParent(Transform newParent) {
 			if (newParent == parentT) {
 				return;
 			}
@@ -49,12 +49,10 @@ namespace UnityEngine
 			if (newParent != null) {
 				newParent.children.Add(this);
 			}
-			if (worldPositionStays) {
-				position = p;
-				rotation = r;
-				Vector3 ps = newParent != null ? newParent.lossyScale : Vector3.one;
-				localScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
-			}
+			position = p;
+			rotation = r;
+			Vector3 ps = newParent != null ? newParent.lossyScale : Vector3.one;
+			localScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
 			if (gameObject.activeInHierarchy != wasActive) {
 				Engine.HierarchyChanged(gameObject, !wasActive);
 			}
@@ -74,12 +72,7 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
 		}
 
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) {
-			if (relativeTo == Space.Self) {
-				localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-			} else {
-				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-			}
-		}
+		// About the axis in the object's own space.
+		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 	}
 }

@@ -32,9 +32,12 @@ public class CameraAnim
 	private float RemainingTime;
 	private bool bHasEnd;
 
+	/// The object the clip is sampled onto (GameplayCamera keeps it, with a Camera on it).
+	public GameObject SampleObject;
+
 	/// The clip's pose at CurTime, relative to the camera's base pose.
 	private Vector3 PosOffset = Vector3.zero;
-	private Vector3 RotOffset = Vector3.zero;
+	private Quaternion RotOffset = Quaternion.identity;
 	private float FovOffset;
 
 	//////////////////////////////////////////////////////////////////////////
@@ -148,14 +151,25 @@ public class CameraAnim
 		CurrentBlendWeight = Mathf.Min(BlendInPct, BlendOutPct) * Scale;
 	}
 
+	/// Samples the clip at CurTime onto SampleObject from its rest pose (no move, no turn, a field
+	/// of view of 0): what the clip sets there is the camera's offset from its base pose, the
+	/// field of view keyed as an offset.
 	private void SampleClip()
 	{
-		// Sampling the clip at CurTime gives the camera's offset from its base pose. The game's
-		// AnimationClips are blank placeholders with no curves, so the sampled offset is zero:
-		// no move (Vector3.zero), identity rotation, no field-of-view change.
-		PosOffset = Vector3.zero;
-		RotOffset = Vector3.zero;
-		FovOffset = 0.0f;
+		if (AnimClip == null || SampleObject == null)
+			return;
+
+		Transform SampleTransform = SampleObject.transform;
+		Camera SampleCamera = SampleObject.GetComponent<Camera>();
+		SampleTransform.localPosition = Vector3.zero;
+		SampleTransform.localRotation = Quaternion.identity;
+		SampleCamera.fieldOfView = 0.0f;
+
+		AnimClip.SampleAnimation(SampleObject, CurTime);
+
+		PosOffset = SampleTransform.localPosition;
+		RotOffset = SampleTransform.localRotation;
+		FovOffset = SampleCamera.fieldOfView;
 	}
 
 	/// Adds this anim's weighted offset to the point of view.
@@ -165,7 +179,7 @@ public class CameraAnim
 			return;
 
 		Vector3 Pos = PosOffset * CurrentBlendWeight;
-		Quaternion Rot = Quaternion.Euler(RotOffset * CurrentBlendWeight);
+		Quaternion Rot = Quaternion.Slerp(Quaternion.identity, RotOffset, CurrentBlendWeight);
 
 		if (PlaySpace == GameplayCamera.ECameraAnimPlaySpace.CAPS_CameraLocal)
 		{

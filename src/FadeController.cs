@@ -15,13 +15,10 @@ public class FadeController
 	}
 
 	/// <summary>
-	/// Starts a fade from the current value. With bRestart false, a fade already heading to Value
-	/// carries on unchanged. Seconds of 0 or less jump to Value at once.
+	/// Starts a fade from the current value (every caller restarts it). Seconds of 0 or less jump
+	/// to Value at once.
 	/// </summary>
 	public void SetDestinationValue(float Value, float Seconds, bool bRestart) {
-		if (!bRestart && Value == destinationValue) {
-			return;
-		}
 		startValue = CurrentValue;
 		destinationValue = Value;
 		duration = Seconds;

@@ -107,7 +107,6 @@ public static class GameSettings
 
 	public static bool IsCameraTiltEnabled {
 		get { return GetBool("CameraTiltEnabled", true); }
-		set { SetBool("CameraTiltEnabled", value); }
 	}
 
 	/// <summary>

@@ -43,6 +43,9 @@ public class GameplayCamera : MonoBehaviour
 	/// The pose the scene gave the camera; anims and modifiers are offsets from it.
 	private FPOV BasePOV;
 
+	/// Camera anims are sampled onto it (see CameraAnim.SampleClip).
+	private GameObject AnimSampleObject;
+
 	//////////////////////////////////////////////////////////////////////////
 
 	void Awake()
@@ -58,6 +61,9 @@ public class GameplayCamera : MonoBehaviour
 		ModifierList.Add(CameraTiltCamMod);
 
 		CaptureBasePOV();
+
+		AnimSampleObject = new GameObject(name + "_AnimSample");
+		AnimSampleObject.AddComponent<Camera>().enabled = false;
 	}
 
 	void Start()
@@ -140,6 +146,7 @@ public class GameplayCamera : MonoBehaviour
 		if (Inst == null)
 		{
 			Inst = new CameraAnim();
+			Inst.SampleObject = AnimSampleObject;
 			ActiveAnims.Add(Inst);
 		}
 

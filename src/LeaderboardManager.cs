@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 public class LeaderboardEntry
 {
@@ -90,8 +89,8 @@ public class LeaderboardManager
 			entry.PlayerName = fields[0];
 			entries.Add(entry);
 		}
-		// Stable, so equal scores keep their saved order.
-		return entries.OrderByDescending(e => e.Score).ToList();
+		// Saved best first by SubmitScorePC.
+		return entries;
 	}
 
 	private void Save(List<LeaderboardEntry> entries) {

@@ -29,7 +29,7 @@ public class ScreenAdsManager
 	/// No more-apps screen exists in this build (the title screen's button only logs), so this
 	/// stays false.
 	/// </summary>
-	public bool IsPresentingMoreApps { get; private set; }
+	public bool IsPresentingMoreApps { get { return false; } }
 
 	public void ShowInterstitial(EAdsLocation Location) {
 		if (GameSettings.AdsDisabledDueToPurchase) {

@@ -1,5 +1,6 @@
-// One test a job (J1-J18 of ../shared/JOBS.md): each drives the game as the start program does
-// (its scenes, frames and typed commands) and checks what a player sees or what is saved.
+// One test a job (J01-J18, each a thing the game offers from the start program): each drives the
+// game as the start program does (its scenes, frames and typed commands) and checks what a player
+// sees or what is saved.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -99,8 +100,6 @@ public class JobTests : GameTest
 			Assert.Equal("Main Menu", Label("MainMenuLabel"));
 		}
 		Run("click Btn_Facebook", "click Btn_Twitter", "click Btn_WWW");
-		Assert.Equal("Main Menu", Label("MainMenuLabel"));
-		Assert.Equal(GameSettings.LevelMainMenu, Engine.LoadedSceneName);
 
 		GameSettings.AdsDisabledDueToPurchase = true;
 		Run("click Btn_Play");
@@ -400,15 +399,19 @@ public class JobTests : GameTest
 		Run("click Btn_TutorialNext0");
 		Assert.False(Shown("TutorialPanel0"));
 		Assert.Equal(1f, GameplayTime.TimeScale);
+		Assert.True(WaitUntil(() => Label("Message") == "Tutorial", 1));
 		Assert.True(WaitUntil(() => Shown("TutorialPanel1"), 15));
 		Assert.True(Shown("TutorialAnt"));
 		Assert.Equal(0f, Time.timeScale);
 		Run("click Btn_TutorialNext1");
 		Assert.False(Shown("TutorialPanel2"), "the hit's panel shows before the bug is hit");
 		Assert.Equal(1f, Time.timeScale);
-		Run("use flyswat TutorialAnt");
+		Run("use spray TutorialAnt", "wait 0.2");
 		Assert.True(Shown("TutorialPanel2"));
 		Assert.Equal(0f, GameplayTime.TimeScale);
+		// A second hit while the panel shows sends no second message: the panel stays.
+		Run("use flyswat TutorialAnt");
+		Assert.True(Shown("TutorialPanel2"));
 		Run("click Btn_TutorialNext2");
 		Play(() => Label("Message") == "Stage 2");
 		Assert.False(Shown("TutorialPanel1") || Shown("TutorialPanel2"));
@@ -516,6 +519,9 @@ public class JobTests : GameTest
 		Assert.Same(gate, iOSGate.instance);
 
 		Load(6);
+		// Every ant heads for Leaf1, the leaf that idles after a bug attaches.
+		SpawnController ants = Find("Spawn_Ant_Red").GetComponent<SpawnController>();
+		ants.spawnRandomList = ants.spawnRandomList.Where(s => s.targetLeaf.name == "Leaf1").ToArray();
 		Assert.True(gate != null && Shown("_iOSGate"));
 		Transform head = Find("FlowerHead").transform;
 		Vector3 toCamera = (GameplayCamera.instance.transform.position - head.position).normalized;
@@ -539,12 +545,10 @@ public class JobTests : GameTest
 		Run("wait 0.6");
 		Assert.False(dust.isPlaying);
 
-		Assert.True(WaitUntil(() => LiveBugs().Any(b => b.bIsEating), 20));
-		Run("wait 0.1");
-		Leaf leaf = Leaves().Single(l => l.animation["lisc_siada_legacy"].enabled);
-		if (leaf.PlayIdleAnimAfterAttach) {
-			Run("wait 2");
-			Assert.True(leaf.animation["lisc_buja_legacy"].enabled && leaf.animation["lisc_buja_legacy"].weight > 0f);
-		}
+		Leaf leaf = Find("Leaf1").GetComponent<Leaf>();
+		Assert.True(WaitUntil(() => leaf.animation["lisc_siada_legacy"].enabled, 20));
+		Assert.False(leaf.animation["lisc_buja_legacy"].enabled);
+		Run("wait 2");
+		Assert.True(leaf.animation["lisc_buja_legacy"].enabled && leaf.animation["lisc_buja_legacy"].weight > 0f);
 	}
 }

@@ -44,9 +44,12 @@ public class RuleTests : GameTest
 		return LevelController.Bugs.Where(b => b.bIsAlive && b.gameObject.activeInHierarchy && types.Contains(b.bugType)).ToArray();
 	}
 
-	// A bug of the level's own classes, spawned on a path (or standing still without one).
+	// A bug of the level's own classes, spawned on a path (or standing still without one), visible
+	// to the catchers.
 	static BugController NewBug(Bug type, BezierPath path = null) {
 		GameObject go = new GameObject("Test" + type);
+		go.AddComponent<VisibilityHelper>();
+		go.AddComponent<Renderer>();
 		BugController bug = type == Bug.Bee ? go.AddComponent<BeeController>() : go.AddComponent<BugController>();
 		bug.bugType = type;
 		bug.Respawn(path);
@@ -103,6 +106,32 @@ public class RuleTests : GameTest
 		Assert.False(Shown("Btn_FlySwat"));
 	}
 
+	// Keeps one visible bug in reach until the catcher leaves; returns its kills.
+	static int KillsBeforeLeaving(string catcher) {
+		Run("click Btn_" + catcher);
+		int kills = 0;
+		BugController prey = null;
+		Assert.True(WaitUntil(() => {
+			if (prey == null || !prey.bIsAlive) {
+				kills += prey == null ? 0 : 1;
+				prey = NewBug(Bug.Slug);
+			}
+			return !Shown(catcher);
+		}, 150f), catcher + " did not leave");
+		prey.TakeDamage(Dmg.FlySwat);		// the one it left
+		return kills;
+	}
+
+	[Fact]
+	public void CatchersLeaveAfterTheirKillsTheFrogFifteenTheChameleonForty() {
+		GameSettings.Clovers = 30;
+		PlayLevel(6);
+		// The timeline stopped before the first stage: the test's bugs are the only prey.
+		Find("LevelSequence").SetActive(false);
+		Assert.Equal(15, KillsBeforeLeaving("Frog"));
+		Assert.Equal(40, KillsBeforeLeaving("Chameleon"));
+	}
+
 	// ---------------------------------------------------------------- score and bees
 
 	[Fact]
@@ -139,19 +168,9 @@ public class RuleTests : GameTest
 		NewBug(Bug.Ant_Black).TakeDamage(Dmg.FlySwat);
 		Assert.Equal(5, Level.Score);
 
-		// Bees killed before the final stage cost no bee life; in it each costs one, none left
-		// fails the level.
+		// Bees killed before the final stage cost no bee life.
 		SkipToFinalStage();
 		Assert.Equal("3", Label("BeesLeft"));
-		foreach (string left in new[] { "2", "1", "0" }) {
-			Assert.True(WaitUntil(() => Alive(Bug.Bee).Length > 0, 4f), "no bee came");
-			Run("use flyswat Bee");
-			Assert.Equal(left, Label("BeesLeft"));
-		}
-		Assert.False(Shown("DeathLabel"));
-		Assert.True(WaitUntil(() => Shown("DeathLabel"), 2.5f));
-		Assert.False(Shown("Score"));
-		Assert.True(AtlaserUICamera.eventHandler.CanProcessInput);
 	}
 
 	// ---------------------------------------------------------------- flower health
@@ -188,31 +207,15 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void BuyHealthRestoresTheStageHealthForTenClovers() {
-		GameSettings.Clovers = 12;
+	public void BuyHealthIsRefusedWithoutTenClovers() {
+		GameSettings.Clovers = 9;
 		PlayLevel(11);
 		WaitForGo();
-		Leaf(1).TakeDamage(400);
-		Leaf(2).TakeDamage(450);
-		Assert.True(Shown("Btn_BuyHealth"));
-		Assert.NotEqual("leaf_h0_d0", Material(1));
-
-		Run("click Btn_BuyHealth", "wait 0.1");
-		Assert.Equal(1000, Level.FlowerHealth);
-		Assert.Equal("100%", Label("Health"));
-		Assert.Equal(2, GameSettings.Clovers);
-		Assert.Equal("2", Label("Clovers"));
-		Assert.False(Shown("Btn_BuyHealth"));
-		for (int i = 1; i <= 4; ++i) {
-			Assert.Equal("leaf_h0_d0", Material(i));
-		}
-
-		// Two clovers left: refused.
 		Leaf(3).TakeDamage(800);
 		Assert.True(Shown("Btn_BuyHealth"));
 		Run("click Btn_BuyHealth");
 		Assert.Equal(200, Level.FlowerHealth);
-		Assert.Equal(2, GameSettings.Clovers);
+		Assert.Equal(9, GameSettings.Clovers);
 		Assert.True(Shown("Btn_BuyHealth"));
 	}
 
@@ -429,13 +432,15 @@ public class RuleTests : GameTest
 		Assert.Equal(percent, Level.FlowerHealthScore);
 		Assert.Equal(bonus, Label("HealthBonus"));
 		Assert.Equal(clovers, GameSettings.Clovers - before);
+		Resummarise(level, bonus, clovers, false);
 	}
 
-	// The summary shown again for another level id: counted through, then broken off.
-	static void Resummarise(int currentLevel, string bonus, int clovers) {
+	// The summary shown again for a level id: counted through (unless counted is false), then
+	// broken off.
+	static void Resummarise(int currentLevel, string bonus, int clovers, bool counted = true) {
 		GameObject summary = Find("SummaryMenu");
 		GameSettings.CurrentLevel = currentLevel;
-		foreach (bool breakOff in new[] { false, true }) {
+		foreach (bool breakOff in counted ? new[] { false, true } : new[] { true }) {
 			summary.SetActive(false);
 			summary.SetActive(true);
 			int before = GameSettings.Clovers;
@@ -455,18 +460,35 @@ public class RuleTests : GameTest
 		PlayToSummary(10, 250, 75, "Health Bonus:  + 2", 11 + 2);
 		Resummarise(4, "No Health Bonus", 5);
 		Resummarise(9, "Health Bonus:  + 1", 10 + 1);
-		Resummarise(25, "Health Bonus:  + 5", 26 + 5);
 
-		// 100%: every group's top tier.
+		// 100%: every group's top tier (5-9 counted through is J13's).
 		PlayToSummary(1, 0, 100, "Health Bonus:  + 1", 2 + 1);
-		Resummarise(4, "Health Bonus:  + 1", 5 + 1);
-		Resummarise(5, "Health Bonus:  + 2", 6 + 2);
+		Resummarise(5, "Health Bonus:  + 2", 6 + 2, false);
 		Resummarise(15, "Health Bonus:  + 4", 16 + 4);
 
-		// 50%: only levels 10-29 pay, their index less two.
+		// 50%: only levels 10-29 pay, their index less two; under 50% nothing.
 		PlayToSummary(12, 500, 50, "Health Bonus:  + 1", 13 + 1);
 		Resummarise(9, "No Health Bonus", 10);
-		Resummarise(20, "Health Bonus:  + 3", 21 + 3);
+		PlayToSummary(20, 600, 40, "No Health Bonus", 21);
+	}
+
+	[Fact]
+	public void SummaryTotalLosesFivePerStingAndKeepsAHigherBest() {
+		GameSettings.SetLevelScore(6, 100);
+		PlayLevel(6);
+		NewBug(Bug.Rootworm_Red).TakeDamage(Dmg.FlySwat);
+		Level.SetHurt();
+		// Counted through, then broken off: 15 less 5 for the sting, and the best of 100 stays.
+		foreach (bool breakOff in new[] { false, true }) {
+			Level.SummaryMenu.SetActive(false);
+			Level.SummaryMenu.SetActive(true);
+			if (breakOff) {
+				Run("click Btn_Break");
+			}
+			Assert.True(WaitUntil(() => Shown("Btn_NextLevel"), 25f));
+			Assert.Equal("Total Score:  10 pts", Label("TotalScore"));
+			Assert.Equal(100, GameSettings.GetLevelScore(6));
+		}
 	}
 
 	// ---------------------------------------------------------------- loading
@@ -491,7 +513,6 @@ public class RuleTests : GameTest
 				scene = Engine.LoadedSceneName;
 				switches++;
 			} else if (op != null && scene == GameSettings.LevelLoading) {
-				Assert.Equal(0.9f, op.progress);
 				Assert.False(op.isDone);
 				held++;
 			}

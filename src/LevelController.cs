@@ -395,9 +395,9 @@ public class LevelController : BaseMonoBehaviour {
     #region Kills
 	public void KilledBee() {
 		Debug.Log ("KilledBee");
-		if (bFinalStage) {
-			// Bees only count down in the final stage, from BeesLeftMax (3 by default). Reaching 0
-			// fails the level; elsewhere a bee only costs score.
+		if (bFinalStage && !bLevelEnd) {
+			// Bees only count down in the final stage, until the level ends, from BeesLeftMax (3 by
+			// default). Reaching 0 fails the level; elsewhere a bee only costs score.
 			BeesLeft = Mathf.Max(BeesLeft - 1, 0);
 			HUD.instance.UpdateBeeCounter(BeesLeft);
 			if (BeesLeft <= 0) {
@@ -786,6 +786,7 @@ public class LevelController : BaseMonoBehaviour {
 		hits = Physics.SphereCastAll(ray, Radius, GameplayCamera.instance.camera.farClipPlane, Constants.LAYER_ENEMY_RAYCAST);
 		if(hits.Length > 0) {
 			for (int mHit = 0; mHit < hits.Length; ++mHit) {
+				bug = null;
                 if (hits[mHit].transform.gameObject.CompareTag(Constants.TAG_ENEMY))
                 {
 					bug = hits[mHit].transform.GetComponent<BugController>();

@@ -147,6 +147,8 @@ public class Loading : MonoBehaviour
 		levelNameToLoad = levelName;
 
 		fadeController.SetDestinationValue(1f, LOADING_START_FADE_TIME, true);
+		// A request from a paused scene would otherwise stall the Time.deltaTime-driven fades.
+		Time.timeScale = 1.0f;
 
 		// A zero or negative delay skips straight to the fade.
 		if( delay > 0.0f )
@@ -172,6 +174,8 @@ public class Loading : MonoBehaviour
 		levelNumberToLoad = levelNumber;
 
 		fadeController.SetDestinationValue(1f, LOADING_START_FADE_TIME, true);
+		// A request from a paused scene would otherwise stall the Time.deltaTime-driven fades.
+		Time.timeScale = 1.0f;
 
 		if( delay > 0.0f )
 		{

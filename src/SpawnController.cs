@@ -52,6 +52,10 @@ public class SpawnController : BaseMonoBehaviour {
 	/// Starts true so an idle controller counts as finished in stage checks.
 	/// </summary>
 	private bool bFinished = true;
+	/// <summary>
+	/// Set by StopSpawning, so the death of a bug still alive then finishes instead of respawning.
+	/// </summary>
+	private bool bStopped;
 	
 	public BugController CurrentBug {
 		get { return _currentBug; }
@@ -79,6 +83,7 @@ public class SpawnController : BaseMonoBehaviour {
 		owner = stageOwner;
 		
 		bFinished = false;
+		bStopped = false;
 		spawnedCount = 0;
 		if (intSpawnDelay > 0)
 			SetTimer(SpawnEntity, intSpawnDelay, false);
@@ -95,6 +100,7 @@ public class SpawnController : BaseMonoBehaviour {
 	public void StopSpawning(bool bForce = false)
 	{
 		ClearTimer(SpawnEntity);
+		bStopped = true;
 
 		if (bForce) {
 			bFinished = true;
@@ -119,8 +125,17 @@ public class SpawnController : BaseMonoBehaviour {
 	private void SpawnEntity()
 	{
 		if (spawnRandomList.Length > 0) {
+			SpawnDefinition lastSpawn = currentSpawn;
 			// decide which one will get spawned
 			currentSpawn = spawnRandomList[Random.Range(0, spawnRandomList.Length)];
+			// A bug made for another definition is put away, so each definition spawns its own.
+			if (_currentBug != null && lastSpawn != currentSpawn) {
+				if (lastSpawn.directUseBugToInstantiate)
+					_currentBug.gameObject.SetActive(false);
+				else
+					Spawner.instance.Destroy(_currentBug.gameObject);
+				_currentBug = null;
+			}
 			
 			
 			if (currentSpawn.bezierPath.Length > 0) {
@@ -180,8 +195,8 @@ public class SpawnController : BaseMonoBehaviour {
 	{
 		if (bug == _currentBug) {
 			// && binds tighter than ||. With spawnCount 3, the third death finishes. With
-			// spawnCount 0, only full chlorophyll finishes.
-			if (spawnCount > 0 && spawnedCount >= spawnCount || LevelController.instance.ChlorophyllPct >= 1)
+			// spawnCount 0, only full chlorophyll or a stop finishes.
+			if (spawnCount > 0 && spawnedCount >= spawnCount || LevelController.instance.ChlorophyllPct >= 1 || bStopped)
 				FinishedSpawning();
 			else
 				// respawn after some interval

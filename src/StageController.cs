@@ -375,9 +375,9 @@ public class StageController : MonoBehaviour {
 			if (bossSpawns[i].controller.CurrentBug == bug) {
 				// The bee is hit at most once per BeeImmunityInterval. If hit at 10 s, the next
 				// hit can come only after 15 s.
-				if (bossSpawns[i].ActionWaypoint == point && GameplayTime.TimeSinceLevelLoad - LastBeeKilledTime > BeeImmunityInterval) {
+				// With the bee muted or not spawned yet, there is no bee to hit.
+				if (bossSpawns[i].ActionWaypoint == point && beeSpawn.controller.CurrentBug != null && GameplayTime.TimeSinceLevelLoad - LastBeeKilledTime > BeeImmunityInterval) {
 					LastBeeKilledTime = GameplayTime.TimeSinceLevelLoad;
-					// Requires the bee spawn to have a current bug.
 					beeSpawn.controller.CurrentBug.TakeDamage(BugController.DamageType.Hornet);
 				}
 				

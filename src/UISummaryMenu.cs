@@ -130,6 +130,7 @@ public class UISummaryMenu : UIMenu_Base
 		LevelIndex = GameSettings.CurrentLevel / 5 + 1;
 		TickCount = 0;
 		StageNumber = 0;
+		KilledBugScore = 0;
 		Btn_Break.SetActive(true);
 		MenuButtons.SetActive(false);
 		SocialButtons.SetActive(false);

@@ -34,6 +34,15 @@ public class UITutorialBugEventHandler : MonoBehaviour
 		}
 	}
 
+	void OnDisable()
+	{
+		if (Bug != null)
+		{
+			Bug.OnTakeDamage -= this.OnTakeDamage;
+			Bug.OnSpawn -= this.OnSpawn;
+		}
+	}
+
 	public void OnTakeDamage()
 	{
 		bDone = true;

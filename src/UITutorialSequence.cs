@@ -43,7 +43,9 @@ public class UITutorialSequence : MonoBehaviour
 
 	IEnumerator BeginTutorial()
 	{
-		yield return new WaitForSeconds(TutorialDelay);
+		// Counted in real time: a shown panel may have stopped the clock.
+		for (float waited = 0f; waited < TutorialDelay; waited += Time.unscaledDeltaTime)
+			yield return null;
 		ShowNextTutorial();
 	}
 

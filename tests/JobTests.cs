@@ -396,7 +396,11 @@ public class JobTests : GameTest
 		Assert.True(WaitUntil(() => Shown("TutorialPanel0"), 3));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(0f, GameplayTime.TimeScale);
-		Run("click Btn_TutorialNext0");
+		// The next panel asked for after the sequence's delay, counted while time stands.
+		Find("TutorialIntro").GetComponent<UITutorialSequence>().ShowNextTutorialDelayed();
+		Run("wait 0.5");
+		Assert.True(Shown("TutorialPanel0"));
+		Run("wait 0.6");
 		Assert.False(Shown("TutorialPanel0"));
 		Assert.Equal(1f, GameplayTime.TimeScale);
 		Assert.True(WaitUntil(() => Label("Message") == "Tutorial", 1));

@@ -2,6 +2,7 @@
 // scenes join them (PlayLevel, then the game's public members, clicks and typed commands), or on a
 // tiny object set where a rule is local to one class.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -343,6 +344,47 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void ASpawnListSendsEachDefinitionsOwnBugAndAStopHoldsPastTheLastDeath() {
+		PlayLevel(6);
+		SpawnController.SpawnDefinition ant = Find("Spawn_Ant_Red").GetComponent<SpawnController>().spawnRandomList[0];
+		SpawnController.SpawnDefinition caterpillar = Find("Spawn_Caterpillar").GetComponent<SpawnController>().spawnRandomList[0];
+		caterpillar.DrawScale = 2f;
+		SpawnController spawns = Spawns();
+		spawns.spawnRandomList = new[] { ant, caterpillar };
+		spawns.minTime = spawns.maxTime = 0.1f;
+		Dictionary<Bug, Vector3> scales = new Dictionary<Bug, Vector3>();
+		int came = 0;
+		spawns.OnEntitySpawned += (c, b) => { scales[b.bugType] = b.transform.localScale; came++; };
+		spawns.StartSpawning(null);
+		// Both kinds come, each at its own scale.
+		for (int i = 0; i < 20 && scales.Count < 2; ++i) {
+			Assert.True(WaitUntil(() => spawns.CurrentBug.bIsAlive, 1f));
+			spawns.CurrentBug.TakeDamage(Dmg.FlySwat);
+		}
+		Assert.Equal(Vector3.one, scales[Bug.Ant_Red]);
+		Assert.Equal(Vector3.one * 2f, scales[Bug.Caterpillar]);
+
+		// Stopped while its bug lives: that bug's death ends the spawning.
+		Assert.True(WaitUntil(() => spawns.CurrentBug.bIsAlive, 1f));
+		spawns.StopSpawning();
+		Assert.False(spawns.IsFinished);
+		spawns.CurrentBug.TakeDamage(Dmg.FlySwat);
+		int before = came;
+		Frames(30);
+		Assert.Equal(before, came);
+		Assert.True(spawns.IsFinished);
+	}
+
+	[Fact]
+	public void AHornetAtItsWaypointWithTheBeeMutedStingsNothing() {
+		PlayLevel(6);
+		Level.stageController.beeSpawn.bMute = true;
+		Level.stageController.dragonflySpawns = new StageController.CStageBossSpawn[0];
+		SkipToFinalStage();
+		Assert.True(WaitUntil(() => Label("Message") == "Level 6 Complete", 40f));
+	}
+
+	[Fact]
 	public void TheFinalStageRunsBossesOrDragonfliesAndBeesDoNotEndIt() {
 		PlayLevel(7);
 		SkipToFinalStage();
@@ -528,6 +570,12 @@ public class RuleTests : GameTest
 		Assert.Equal(2, switches);
 		Assert.True(held >= 5, "held " + held + " frames");
 		Assert.True(AtlaserUICamera.eventHandler.CanProcessInput);
+
+		// Asked for while the tutorial's panel holds the clock stopped, a load still runs.
+		Assert.True(WaitUntil(() => Shown("TutorialPanel0"), 2f));
+		Assert.Equal(0f, Time.timeScale);
+		Loading.LoadLevel(GameSettings.LevelMainMenu);
+		Assert.True(WaitUntil(() => Engine.LoadedSceneName == GameSettings.LevelMainMenu, 3f));
 	}
 
 	// The loading screen's blackout this frame (0 when it draws none).
